@@ -46,7 +46,8 @@ onetimecall=true;
         {
             inGameNitrousCount = 4 + PlayerPrefs.GetInt("Nitrous3");
         }
-        // Runs at start, when inGameDistance is still zero, so it only displays the stored best.
+        // Runs at start, when inGameDistance is still zero, so it only displays the stored best;
+        // GameEnd saves a beaten best.
         BestDistance();
         AdsManager.Instance.HideBanner();
     }
@@ -245,6 +246,7 @@ yield return new WaitForSeconds (0);
 
                 break;
             case "Home":
+                Time.timeScale = 1;
                 ResumeMenuParent.SetActive(false);
                 SoundController.Static.PlayClickSound();
                 Application.LoadLevelAsync("MainMenu");
@@ -312,6 +314,7 @@ yield return new WaitForSeconds (0);
         if (!doOnce && !completechecked)
         {	doOnce=true;
             DisableN2oSpeed();
+            BestDistance();
 
             GameController.Static.isgameOver = true;
             HudMenu.SetActive(false);

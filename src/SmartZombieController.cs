@@ -262,9 +262,10 @@ int danagecarhit=2;
 		{
 			if(Ace_IngameUiControl.Static.isN2o)
 				{
-					// Nitro kills on the right side award no kills or cash, unlike the left side.
 					PresentState=ZombieStates.dead;
 					Destroy(gameObject,2.5f);
+					Ace_IngameUiControl.Static.inGameKillsCount++;
+					Ace_IngameUiControl.Static.inGameCashCount+=15;
 				}
 				else if(!Ace_IngameUiControl.Static.isN2o)
 				{
@@ -318,7 +319,7 @@ int danagecarhit=2;
 		{
 			healthimage.fillAmount --;
 		}
-		// Bullet kills pay 5 cash, car-damage and left nitro kills pay 15.
+		// Bullet kills pay 5 cash, car-damage and nitro kills pay 15.
 		if(healthimage.fillAmount<=0)
 		{
 						PresentState=ZombieStates.dead;
