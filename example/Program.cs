@@ -51,9 +51,11 @@ public static class Host
                 break;
             case "click" when Application.loadedLevelName == "Game":
                 Ace_IngameUiControl.Static.OnButtonClick(arg);
+                Engine.Frame();
                 break;
             case "click" when menuButtons.ContainsKey(arg):
                 menuButtons[arg]();
+                Engine.Frame();
                 break;
             case "pref":
                 string[] pref = arg.Split(' ');
@@ -78,7 +80,7 @@ public static class Host
         if (Application.loadedLevelName != "Game") return string.Join("\n", lines);
         Camera cam = Camera.main;
         lines.Add($"camera: field of view {cam.fieldOfView:F1}, at {cam.transform.localPosition} on the car, antialiasing {(cam.GetComponent<Antialiasing>().enabled ? "on" : "off")}");
-        lines.Add(string.Join(" | ", Object.FindObjectsOfType<Text>().Select(t => t.name + " " + t.text)
+        lines.Add("HUD: " + string.Join(" | ", Object.FindObjectsOfType<Text>().Select(t => t.name + " " + t.text)
             .Concat(Object.FindObjectsOfType<Image>().Where(i => i.name == "PlayerHealth").Select(i => $"health {i.fillAmount:F2}"))));
         SoundController sound = SoundController.Static;
         lines.Add($"sound: background {(sound.bgSound.enabled && sound.bgSound.gameObject.activeSelf ? "on" : "off")}, effects {(sound.clickSound.mute ? "muted" : "on")}, booster {sound.Booster.volume}");
@@ -199,7 +201,7 @@ public static class Host
         pools.AddComponent<ZombiestargetRight>();
         GameObject zombie = Prefab("Zombie");
         var brain = zombie.AddComponent<SmartZombieController>();
-        brain.speed = 15;
+        brain.speed = 25;
         brain.moveSpeed = 0.7f;
         brain.ZombieAnim = zombie.AddComponent<Animator>();
         zombie.AddComponent<Rigidbody>();
