@@ -2,13 +2,13 @@
 // scene files would (placeholders for art), runs the frames at 60 a second and turns typed
 // commands into key presses and button clicks.
 using System;
-using Object = UnityEngine.Object;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityStandardAssets.ImageEffects;
+using Object = UnityEngine.Object;
 
 public static class Host
 {

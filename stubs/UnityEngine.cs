@@ -136,7 +136,7 @@ namespace UnityEngine
             bool wasLoading = Engine.loading;
             Engine.loading = true;
             GameObject copy = Copy((original as GameObject) ?? ((Component)(object)original).gameObject, null, map);
-            foreach (var (from, to) in map.Select(p => (p.Key, p.Value)).ToList())
+            foreach (var (from, to) in map.ToList())
             {
                 if (from is Transform || from is GameObject) continue;
                 for (Type t = from.GetType(); t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
@@ -362,9 +362,9 @@ namespace UnityEngine
             foreach (Collider c in Object.FindObjectsOfType<Collider>())
             {
                 Vector3 to = c.transform.position - origin;
-                float along = N.Vector3.Dot(to, direction), r2 = c.radius * c.radius, off2 = N.Vector3.Dot(to, to) - along * along;
+                float along = N.Vector3.Dot(to, direction), r2 = c.radius * c.radius, away2 = N.Vector3.Dot(to, to), off2 = away2 - along * along;
                 float at = along - MathF.Sqrt(r2 - off2);
-                if (N.Vector3.Dot(to, to) >= r2 && off2 <= r2 && at >= 0 && at <= maxDistance) { maxDistance = at; hit.collider = c; }
+                if (away2 >= r2 && off2 <= r2 && at >= 0 && at <= maxDistance) { maxDistance = at; hit.collider = c; }
             }
             return hit.collider != null;
         }

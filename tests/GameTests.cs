@@ -320,7 +320,7 @@ public class GameTests
         foreach (var (gun, hits) in new[] { (0, 4), (1, 2), (2, 1) })
         {
             Do($"pref gunindex {gun}", "level 10", "wait 4.1");
-            SmartZombieController z = Object.FindObjectsOfType<SmartZombieController>()[0];
+            SmartZombieController z = Zombies[0];
             var bar = z.GetComponentInChildren<Image>();
             for (int hit = 1; hit <= hits; hit++)
             {
