@@ -79,88 +79,87 @@ onetimecall=true;
             }
         }
 
-		// Level N is won at exactly N+1 kills; the equality test means a frame that jumps past the
-		// target never completes the level.
-		if(inGameKillsCount==2&& levelselectionz.Level==1 && onetimecall)
+		// Level N is won once the kills reach N+1, even when a frame jumps past the target.
+		if(inGameKillsCount>=2&& levelselectionz.Level==1 && onetimecall)
 		{
 			print("zombies 22222222222222222222222222222 "+inGameKillsCount);
 			// onetimecall keeps missionComplete from running every frame once the target is met.
 			onetimecall=false;
 		missionComplete();}
 
-		if(inGameKillsCount==3&& levelselectionz.Level==2 && onetimecall)
+		if(inGameKillsCount>=3&& levelselectionz.Level==2 && onetimecall)
 		{
 			onetimecall=false;
 			missionComplete();}
-		if(inGameKillsCount==4&& levelselectionz.Level==3 && onetimecall)
+		if(inGameKillsCount>=4&& levelselectionz.Level==3 && onetimecall)
 		{
 			onetimecall=false;
 			missionComplete();}
-		if(inGameKillsCount==5&& levelselectionz.Level==4 && onetimecall)
+		if(inGameKillsCount>=5&& levelselectionz.Level==4 && onetimecall)
 		{
 			onetimecall=false;
 			missionComplete();}
-		if(inGameKillsCount==6&& levelselectionz.Level==5 && onetimecall)
+		if(inGameKillsCount>=6&& levelselectionz.Level==5 && onetimecall)
 		{
 			onetimecall=false;
 			missionComplete();}
-		if(inGameKillsCount==7&& levelselectionz.Level==6 && onetimecall)
+		if(inGameKillsCount>=7&& levelselectionz.Level==6 && onetimecall)
 		{
 			onetimecall=false;
 			missionComplete();}
-		if(inGameKillsCount==8&& levelselectionz.Level==7 && onetimecall)
+		if(inGameKillsCount>=8&& levelselectionz.Level==7 && onetimecall)
 		{
 			onetimecall=false;
 			missionComplete();}
-		if(inGameKillsCount==9&& levelselectionz.Level==8 && onetimecall)
+		if(inGameKillsCount>=9&& levelselectionz.Level==8 && onetimecall)
 		{
 			onetimecall=false;
 			missionComplete();}
-		if(inGameKillsCount==10&& levelselectionz.Level==9 && onetimecall)
+		if(inGameKillsCount>=10&& levelselectionz.Level==9 && onetimecall)
 		{
 			onetimecall=false;
 			missionComplete();}
-		if(inGameKillsCount==11&& levelselectionz.Level==10 && onetimecall)
+		if(inGameKillsCount>=11&& levelselectionz.Level==10 && onetimecall)
 		{
 			onetimecall=false;
 			missionComplete();}
-		if(inGameKillsCount==12&& levelselectionz.Level==11 && onetimecall)
+		if(inGameKillsCount>=12&& levelselectionz.Level==11 && onetimecall)
 		{
 			onetimecall=false;
 			missionComplete();}
-		if(inGameKillsCount==13&& levelselectionz.Level==12 && onetimecall)
+		if(inGameKillsCount>=13&& levelselectionz.Level==12 && onetimecall)
 		{
 			onetimecall=false;
 			missionComplete();}
-		if(inGameKillsCount==14&& levelselectionz.Level==13 && onetimecall)
+		if(inGameKillsCount>=14&& levelselectionz.Level==13 && onetimecall)
 		{
 			onetimecall=false;
 			missionComplete();}
-		if(inGameKillsCount==15&& levelselectionz.Level==14 && onetimecall)
+		if(inGameKillsCount>=15&& levelselectionz.Level==14 && onetimecall)
 		{
 			onetimecall=false;
 			missionComplete();}
-		if(inGameKillsCount==16&& levelselectionz.Level==15 && onetimecall)
+		if(inGameKillsCount>=16&& levelselectionz.Level==15 && onetimecall)
 		{
 			onetimecall=false;
 			missionComplete();}
-		if(inGameKillsCount==17&& levelselectionz.Level==16 && onetimecall)
+		if(inGameKillsCount>=17&& levelselectionz.Level==16 && onetimecall)
 		{
 			onetimecall=false;
 			missionComplete();}
-		if(inGameKillsCount==18&& levelselectionz.Level==17 && onetimecall)
+		if(inGameKillsCount>=18&& levelselectionz.Level==17 && onetimecall)
 		{
 			onetimecall=false;
 			missionComplete();}
-		if(inGameKillsCount==19&& levelselectionz.Level==18 && onetimecall)
+		if(inGameKillsCount>=19&& levelselectionz.Level==18 && onetimecall)
 		{
 			onetimecall=false;
 			missionComplete();}
-		if(inGameKillsCount==20&& levelselectionz.Level==19 && onetimecall)
+		if(inGameKillsCount>=20&& levelselectionz.Level==19 && onetimecall)
 		{
 			onetimecall=false;
 			missionComplete();}
-		if(inGameKillsCount==21&& levelselectionz.Level==20 && onetimecall)
+		if(inGameKillsCount>=21&& levelselectionz.Level==20 && onetimecall)
 		{
 			onetimecall=false;
 			missionComplete();}
@@ -234,10 +233,9 @@ yield return new WaitForSeconds (0);
                 if (!isN2o)
                 {
                     bootupN2OSpeed();
+                    // Only the press that starts a boost schedules its end, five seconds later.
+                    Invoke("DisableN2oSpeed", 5.0f);
                 }
-                // The disable is scheduled even when no charge was spent; a second press during a
-                // boost schedules another disable, so the boost ends after the first five seconds.
-                Invoke("DisableN2oSpeed", 5.0f);
                 break;
 
             case "PlayAgain":

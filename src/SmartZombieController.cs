@@ -279,7 +279,7 @@ int danagecarhit=2;
 
 
 		}
-	if(Hit.tag.Contains("Damagecars"))
+	if(Hit.tag.Contains("Damagecars") && PresentState!=ZombieStates.dead)
 		{
 			SoundController.Static.playSoundFromName("ZomieHit");
 			SoundController.Static.playSoundFromName("ZomieRoar");
@@ -299,7 +299,7 @@ int danagecarhit=2;
                 Ace_IngameUiControl.Static.DecreasePlayerHealth();
             }
 		}
-	if(Hit.tag.Contains("Bullets"))
+	if(Hit.tag.Contains("Bullets") && PresentState!=ZombieStates.dead)
 		{
 			SoundController.Static.playSoundFromName("ZomieRoar2");
 		zombiehealth--;

@@ -249,6 +249,8 @@ public class GameTests
         Do("level 10");
         SmartZombieController latched = First(z => z.PresentState == State.Attack);
         Until(() => latched.PresentState == State.dead);
+        GameObject.Find("WreckedCar").transform.position = latched.transform.position;
+        Engine.Frame();
         Assert.True(Hud.inGameKillsCount == 1 && Hud.inGameCashCount == 15 && latched.transform.parent == null);
         Until(() => Hud.inGameKillsCount == 2);
         Assert.True(Hud.inGameCashCount == 20 && GameObject.Find("ZombieKillEffect(Clone)") != null);
@@ -292,7 +294,7 @@ public class GameTests
         Assert.True(Shows("LevelComplete"));
         Assert.Equal(5, PlayerPrefs.GetInt("levels"));
         Do("level 7");
-        Hud.inGameKillsCount = 8;
+        Hud.inGameKillsCount = 9;
         Do("wait 0.1");
         Assert.Equal(7, PlayerPrefs.GetInt("Completedscore"));
     }
@@ -329,6 +331,8 @@ public class GameTests
                 Engine.Frame();
                 Assert.Equal(1 - (float)hit / hits, bar.fillAmount, 3);
             }
+            Object.Instantiate(playerCarControl.Static.bullet, z.transform.position, Quaternion.identity);
+            Engine.Frame();
             Assert.True(z.PresentState == State.dead && Hud.inGameKillsCount == 1 && Hud.inGameCashCount == 5);
         }
     }
