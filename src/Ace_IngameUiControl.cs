@@ -190,7 +190,7 @@ yield return new WaitForSeconds (0);
 		}
 		// RequireReceiver logs an error if no script on that object handles the message, and Find
 		// throws if the object is absent.
-		GameObject.Find ("alladsCallings").gameObject.BroadcastMessage ("applovin", SendMessageOptions.RequireReceiver);
+		GameObject.Find ("alladsCallings").BroadcastMessage ("applovin", SendMessageOptions.RequireReceiver);
 	}
 
     public void DecreasePlayerHealth()
@@ -209,7 +209,7 @@ yield return new WaitForSeconds (0);
                 print("Pressed");
                 HudMenu.SetActive(false);
                 ResumeMenuParent.SetActive(true);
-                GameObject.Find("alladsCallings").gameObject.BroadcastMessage("applovin", SendMessageOptions.RequireReceiver);
+                GameObject.Find("alladsCallings").BroadcastMessage("applovin", SendMessageOptions.RequireReceiver);
                 SoundController.Static.bgSound.gameObject.SetActive(false);
                 SoundController.Static.PlayClickSound();
                 SoundController.Static.ToggleMute();
@@ -327,7 +327,7 @@ yield return new WaitForSeconds (0);
     public void lateActiveGameEndMenu()
     {
         GameEndMenuParent.SetActive(true);
-        GameObject.Find("alladsCallings").gameObject.BroadcastMessage("StartAppAds", SendMessageOptions.RequireReceiver);
+        GameObject.Find("alladsCallings").BroadcastMessage("StartAppAds", SendMessageOptions.RequireReceiver);
 	}
   
 

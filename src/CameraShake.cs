@@ -24,7 +24,7 @@ public static CameraShake Static;
 	{
 		if (camTransform == null)
 		{
-			camTransform = GetComponent(typeof(Transform)) as Transform;
+			camTransform = GetComponent<Transform>();
 		}
 
 Static=this;

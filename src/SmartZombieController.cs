@@ -144,7 +144,6 @@ void OnDisable()
 		{
 				RaycastHit hit;
 				Vector3 forward = transform.TransformDirection(Vector3.forward);
-				Vector3 back = transform.TransformDirection(-Vector3.forward);
 
 				if (Physics.Raycast(transform.position, forward, out hit, 100))
 				{
@@ -253,7 +252,7 @@ int danagecarhit=2;
 					rigidbody.isKinematic=true; 
 					isOnce=true;
 					PresentState=ZombieStates.Attack;
-					thistrans.position = new Vector3(Hit.gameObject.transform.position.x ,Hit.gameObject.transform.position.y,Hit.gameObject.transform.position.z);
+					thistrans.position = Hit.transform.position;
 					SoundController.Static.playSoundFromName("ZomieHit");
 				}
 
@@ -272,8 +271,7 @@ int danagecarhit=2;
 					rigidbody.isKinematic=true; 
 					isOnce=true;
 					PresentState=ZombieStates.Attack;
-					thistrans.position = new Vector3(Hit.gameObject.transform.position.x ,Hit.gameObject.transform.position.y,
-						Hit.gameObject.transform.position.z);
+					thistrans.position = Hit.transform.position;
 					SoundController.Static.playSoundFromName("ZomieHit");
 				}
 
@@ -303,7 +301,7 @@ int danagecarhit=2;
 		{
 			SoundController.Static.playSoundFromName("ZomieRoar2");
 		zombiehealth--;
-		 GameObject _bleed = Instantiate(bloodEffect,Hit.transform.position,Hit.transform.rotation)as GameObject;
+		 GameObject _bleed = Instantiate(bloodEffect,Hit.transform.position,Hit.transform.rotation);
        		Destroy(_bleed,.06f);
 		// Bar loss per bullet matches the starting health: 0.25×4, 0.5×2 or 1×1 all reach zero
 		// together.
@@ -342,7 +340,7 @@ else if(Hit.name.Contains("carTrigger"))
 					Ace_IngameUiControl.Static.inGameKillsCount++;
 
 					Ace_IngameUiControl.Static.inGameCashCount+=5;
-			GameObject _KillEffect = Instantiate(DeadZombie,Hit.gameObject.transform.position,Hit.gameObject.transform.rotation) as GameObject;
+			GameObject _KillEffect = Instantiate(DeadZombie,Hit.transform.position,Hit.transform.rotation);
 			Destroy(_KillEffect,1.1f);
 		}
 }

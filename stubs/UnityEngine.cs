@@ -183,7 +183,6 @@ namespace UnityEngine
         internal bool destroyed, visible;
         internal List<Component> components = new List<Component>();
         public Transform transform { get; }
-        public GameObject gameObject => this;
         public bool activeSelf { get; internal set; } = true;
         public bool activeInHierarchy =>
             activeSelf && !destroyed && !isPrefab && (transform.p == null || transform.p.gameObject.activeInHierarchy);
@@ -195,7 +194,6 @@ namespace UnityEngine
         }
         public void SetActive(bool value) { activeSelf = value; Sync(); }
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-        public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
         public T AddComponent<T>() where T : Component, new()
         {
             var c = new T { gameObject = this };
@@ -228,7 +226,6 @@ namespace UnityEngine
         public string tag => gameObject.tag;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public T GetComponentInChildren<T>() => gameObject.Tree().SelectMany(g => g.components.OfType<T>()).FirstOrDefault();
         internal MethodInfo Method(string name) => GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
         internal bool Send(string name, params object[] args)
