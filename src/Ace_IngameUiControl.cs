@@ -337,13 +337,13 @@ yield return new WaitForSeconds (0);
     }
     void NitrousCount()
     {
-        nitrousCount_ForButtonMode.text = string.Empty + inGameNitrousCount;
-        nitrousCount_ForAccelarationMode.text = string.Empty + inGameNitrousCount;
+        nitrousCount_ForButtonMode.text = inGameNitrousCount.ToString();
+        nitrousCount_ForAccelarationMode.text = inGameNitrousCount.ToString();
     }
 
     void Kills_IngameCount()
     {
-        ZombiekillsText.text = string.Empty + inGameKillsCount;
+        ZombiekillsText.text = inGameKillsCount.ToString();
     }
 
     float distanceCount;
@@ -352,14 +352,14 @@ yield return new WaitForSeconds (0);
         if (GameController.Static.isGameStarted)
         {
             // Distance grows by one unit per second of play and is shown rounded.
-            inGameDistance = Mathf.RoundToInt(distanceCount += Time.deltaTime * 1);
-            distanceCountText.text = string.Empty + inGameDistance+" m";
+            inGameDistance = Mathf.RoundToInt(distanceCount += Time.deltaTime);
+            distanceCountText.text = inGameDistance+" m";
         }
 
     }
     void Cash_IngameCount()
     {
-        cashCountText.text = string.Empty + inGameCashCount;
+        cashCountText.text = inGameCashCount.ToString();
     }
 
     void BestDistance()
@@ -369,7 +369,7 @@ yield return new WaitForSeconds (0);
             ingamebestDistance = inGameDistance;
             PlayerPrefs.SetFloat("BestDistance", inGameDistance);
         }
-        bestDistancecount.text = string.Empty + PlayerPrefs.GetFloat("BestDistance", 0.0f);
+        bestDistancecount.text = PlayerPrefs.GetFloat("BestDistance", 0.0f).ToString();
     }
 
 
