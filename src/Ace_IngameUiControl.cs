@@ -178,10 +178,10 @@ onetimecall=true;
 		}
 	completechecked=true;
 	completelvl.SetActive(true);
-	StartCoroutine("latess");
+	StartCoroutine("lateApplovin");
 	}
 	public GameObject completelvl;
-	IEnumerator latess ()
+	IEnumerator lateApplovin ()
 	{
 		// Waits six frames before the ad broadcast; WaitForSeconds(0) still yields at least one
 		// frame.
@@ -287,7 +287,7 @@ yield return new WaitForSeconds (0);
             return;
         }
 
-        playerCarControl.isDoubleSpeed = 1.5f;
+        playerCarControl.speedMultiplier = 1.5f;
         isN2o = true;
         inGameNitrousCount--;
         SoundController.Static.Booster.volume = 1;
@@ -298,7 +298,7 @@ yield return new WaitForSeconds (0);
 
     void DisableN2oSpeed()
     {
-        playerCarControl.isDoubleSpeed = 1;
+        playerCarControl.speedMultiplier = 1;
         isN2o = false;
         SoundController.Static.Booster.volume = 0;
         carParticleController.Static.SwithchNitrousEffect(false);

@@ -11,7 +11,7 @@ public class CameraFieldOfViewChange : MonoBehaviour
     /// before then.
     /// </summary>
     public float targetFiledOfViewValue = 90;
-    float currentFOV;
+    float originalFOV;
     float incrementCount;
 
 
@@ -21,13 +21,13 @@ public class CameraFieldOfViewChange : MonoBehaviour
         Static = this;
         thisCamera = GetComponent<Camera>();
         // The starting view is kept so Reset can return to it after a nitro boost.
-        currentFOV = thisCamera.fieldOfView;
-        targetFiledOfViewValue = currentFOV;
+        originalFOV = thisCamera.fieldOfView;
+        targetFiledOfViewValue = originalFOV;
     }
 
     public void Reset()
     {
-        targetFiledOfViewValue = currentFOV;
+        targetFiledOfViewValue = originalFOV;
     }
     public void SmoothChangeFov(float target)
     {

@@ -10,9 +10,9 @@ public static List<GameObject> Avalabletargets;
 	// Use this for initialization
 	void OnEnable () { 
 		    Avalabletargets = new List<GameObject>();
-        AddAllEnemies();
+        AddAllTargets();
     }
-	   public void AddAllEnemies()
+	   public void AddAllTargets()
     {
         // Only active objects carrying the tag are found, so markers must be active when this
         // runs.

@@ -9,10 +9,10 @@ public static List<GameObject> Avalabletargets;
 	// Use this for initialization
 	void OnEnable () {
 	    Avalabletargets = new List<GameObject>();
-        AddAllEnemies();
+        AddAllTargets();
     }
 	
-	   public void AddAllEnemies()
+	   public void AddAllTargets()
     {
         // Zombies remove entries from this list, so it must be filled before they spawn.
         GameObject[] targets = GameObject.FindGameObjectsWithTag("ZombiePositionRight");

@@ -8,7 +8,7 @@ public class playerCarControl : MonoBehaviour
 {
     public static playerCarControl Static;
     // 1, or 1.5 while nitro is on.
-    public static float isDoubleSpeed = 1;
+    public static float speedMultiplier = 1;
     public float speed = 10;
     public float health = 1;
     public int leftslots;
@@ -30,7 +30,7 @@ public class playerCarControl : MonoBehaviour
         {
             return;
         }
-        transform.Translate(Vector3.forward * speed * isDoubleSpeed * Time.deltaTime);
+        transform.Translate(Vector3.forward * speed * speedMultiplier * Time.deltaTime);
         if (health <= 0)
         {
             Ace_IngameUiControl.Static.GameEnd();

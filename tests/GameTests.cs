@@ -19,7 +19,7 @@ public class GameTests
     {
         Console.SetOut(log);
         PlayerPrefs.DeleteAll();
-        Time.timeScale = playerCarControl.isDoubleSpeed = 1;
+        Time.timeScale = playerCarControl.speedMultiplier = 1;
         Application.isPlaying = true;
         Host.Start();
     }
@@ -74,7 +74,7 @@ public class GameTests
         Assert.Equal(15, Car.position.z - start, 0);
         Assert.True(Shows("NitroEffect") && SoundController.Static.Booster.volume == 1 && Camera.main.fieldOfView > 80);
         Do("wait 4", "click N20", "wait 5", "click N20");
-        Assert.True(playerCarControl.isDoubleSpeed == 1 && !Shows("NitroEffect") && SoundController.Static.Booster.volume == 0 && Hud.nitrousCount_ForButtonMode.text == "0");
+        Assert.True(playerCarControl.speedMultiplier == 1 && !Shows("NitroEffect") && SoundController.Static.Booster.volume == 0 && Hud.nitrousCount_ForButtonMode.text == "0");
     }
 
     [Fact]
